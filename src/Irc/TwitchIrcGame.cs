@@ -112,9 +112,9 @@ public class TwitchIrcGame : MonoBehaviour
             gender.Add("f");
         }
 
-        // Only the viewer on the rope can jump. The sender's name is lowercased and compared with
-        // activePlayer as stored.
-        if (channelMessageArgs.Message == "!jump" && PlayerWalk.activePlayer == channelMessageArgs.From.ToLower())
+        // Only the viewer on the rope can jump. Both names are lowercased, as the saved login and a
+        // chat name may hold capitals.
+        if (channelMessageArgs.Message == "!jump" && PlayerWalk.activePlayer.ToLower() == channelMessageArgs.From.ToLower())
         {
             PlayerWalk.playerJump = true;
         }
