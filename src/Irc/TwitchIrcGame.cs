@@ -9,7 +9,7 @@ public delegate void ChannelMessage(ChannelMessageEventArgs channelMessageArgs);
 public delegate void Connected();
 public delegate void UserJoined(UserJoinedEventArgs userJoinedArgs);
 public delegate void UserLeft(UserLeftEventArgs userLeftArgs);
-public delegate void ExceptionThrown(System.Exception exeption);
+public delegate void ExceptionThrown(System.Exception exception);
 public delegate void ServerMessage(string message);
 namespace Irc
 {
@@ -129,9 +129,9 @@ public class TwitchIrcGame : MonoBehaviour
 
     }
 
-    private void OnExceptionThrown(System.Exception exeption)
+    private void OnExceptionThrown(System.Exception exception)
     {
-        Debug.Log(exeption);
+        Debug.Log(exception);
     }
 
     private bool randomBoolean()
