@@ -38,10 +38,9 @@ public class TwitchIrcOptions : MonoBehaviour
         PlayerPrefs.SetString("TwitchToken", TokenText.text);
         // The channel is saved as the username, and TwitchIrcGame joins that channel.
         PlayerPrefs.SetString("TwitchChannel", UsernameText.text);
-        int relationIndex = sex.GetComponent<Dropdown>().value;
         // The dropdown index is stored unchanged. PlayerWalk reads 0 as random, 1 as male and 2 as
         // female, so the option order must match.
-        PlayerPrefs.SetInt("Sex", relationIndex);
+        PlayerPrefs.SetInt("Sex", sex.value);
         SceneManager.LoadScene("MainMenu");
 
     }
