@@ -54,7 +54,7 @@ public class TwitchIrcGame : MonoBehaviour
     {
         // Shows each queued name once, lowercased, even though a viewer who sent several commands
         // holds several turns.
-        IEnumerable<string> distinctPlayers = players.ToArray().Select(x => x.ToLower()).Distinct();
+        IEnumerable<string> distinctPlayers = players.Select(x => x.ToLower()).Distinct();
         JoinedText.text =string.Join("\n",distinctPlayers);
     }
 
